@@ -26,19 +26,18 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Input.Read();
-			var fresh = Scripts().Where(script => script.stage == 0).ToList();
+			var fresh = Scripts().Where(script => !script.started).ToList();
 			foreach (var script in fresh) {
-				script.stage = 1;
 				script.Call("Awake");
 			}
 			foreach (var script in fresh) {
-				script.stage = 2;
+				script.started = true;
 				script.Call("Start");
 			}
 			foreach (var body in objects.Select(o => o.GetComponent<Rigidbody>()).Where(body => body != null).ToList()) {
 				body.Step();
 			}
-			var started = Scripts().Where(script => script.stage == 2).ToList();
+			var started = Scripts().Where(script => script.started).ToList();
 			foreach (var script in started) {
 				script.Call("Update");
 			}
@@ -53,9 +52,9 @@ namespace UnityEngine
 			Time.frameCount++;
 		}
 
-		static List<MonoBehaviour> Scripts()
+		static IEnumerable<MonoBehaviour> Scripts()
 		{
-			return objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			return objects.SelectMany(o => o.components).OfType<MonoBehaviour>();
 		}
 
 		internal static void Kill(Object obj)

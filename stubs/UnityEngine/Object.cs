@@ -140,8 +140,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Component
 	{
-		// 0 new, 1 awoken, 2 started.
-		internal int stage;
+		internal bool started;
 
 		/// <summary>
 		/// Calls a message such as Update if the script declares it, at any access level.
