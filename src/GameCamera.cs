@@ -25,7 +25,7 @@ public class GameCamera : MonoBehaviour {
 		}
 	}
 
-	private void Start()
+	private void Awake()
 	{
 		mainCamera = this;
 	}

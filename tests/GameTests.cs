@@ -141,6 +141,14 @@ public class GameTests
 		Assert.InRange(camera.position.x, 0.01f, (At("Player 1").x + At("Player 2").x) / 2 - 0.01f);
 		Assert.True(camera.forward.x > 0);
 		Near(At("Player 1") + new Vector3(0, 10, -10), At("Follow"));
+		// After a reload where the players start before the camera, the new camera follows them.
+		SceneManager.LoadScene("Level1");
+		Level.Play("1");
+		var newer = Find("Main Camera");
+		Engine.objects.Remove(newer);
+		Engine.objects.Add(newer);
+		Level.Play("30 D");
+		Assert.True(newer.transform.position.x > 0.01f);
 	}
 
 	[Fact]
