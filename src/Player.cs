@@ -270,8 +270,8 @@ public class Player : Throwable, Demountable
 	{
 		Destroy (closestCatchable.GetComponent<Rigidbody> ());
 		var y = closestCatchable.GetComponentInChildren<Renderer> ().bounds.size.y;
-		var z = GetComponentInChildren<Renderer> ().bounds.size.y;
-		closestCatchable.transform.position = gameObject.transform.position + new Vector3 (0, z, 0);
+		var myY = GetComponentInChildren<Renderer> ().bounds.size.y;
+		closestCatchable.transform.position = gameObject.transform.position + new Vector3 (0, myY, 0);
 		closestCatchable.transform.parent = gameObject.transform;
 
 		isCarrying = true;
