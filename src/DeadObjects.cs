@@ -29,7 +29,7 @@ public class DeadObjects : Throwable, Demountable
 	}
 		
 	public bool isDemountable() {
-		return state > 0;
+		return state > Player.PlayerState.ball;
 	}
 
 	protected override void Start()

@@ -202,7 +202,7 @@ public class Player : Throwable, Demountable
 	/// </summary>
 	public void Demount()
 	{
-		if (pState > 0) {
+		if (pState > PlayerState.ball) {
 			var x = Singleton.GetInstance().playerObjects[(int)pState - 1].GetComponentInChildren<Renderer>().bounds.size.x / 2;
 
 			GameObject go = Instantiate (Singleton.GetInstance().playerObjects[(int)pState - 1], gameObject.transform.position - new Vector3 (x, 0, 0), gameObject.transform.rotation);
@@ -286,7 +286,7 @@ public class Player : Throwable, Demountable
 	}
 
 	public bool isDemountable() {
-		return pState > 0;
+		return pState > PlayerState.ball;
 	}
 
 	/// <summary>
