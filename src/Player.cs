@@ -130,9 +130,8 @@ public class Player : Throwable, Demountable
 				}
 			}
 
-			var entitiesManager = EntitiesManager.GetInstance();
 			// Destroyed entities leave null slots, so they are purged before distances are read.
-			entitiesManager.RemoveNullRefs();
+			EntitiesManager.GetInstance().RemoveNullRefs();
 			for(int i = 0; i < EntitiesManager.GetInstance().entitiesCatchable.Count; ++i)
 			{
 				if(EntitiesManager.GetInstance().entitiesCatchable[i] != this.gameObject && 
@@ -269,7 +268,6 @@ public class Player : Throwable, Demountable
 	private void Catch (GameObject g)
 	{
 		Destroy (closestCatchable.GetComponent<Rigidbody> ());
-		var y = closestCatchable.GetComponentInChildren<Renderer> ().bounds.size.y;
 		var myY = GetComponentInChildren<Renderer> ().bounds.size.y;
 		closestCatchable.transform.position = gameObject.transform.position + new Vector3 (0, myY, 0);
 		closestCatchable.transform.parent = gameObject.transform;

@@ -25,9 +25,8 @@ public class WinCheck : MonoBehaviour
 			if(player != null)
 			{
 				var toPlayer = transform.position - EntitiesManager.GetInstance().entitiesCatchable[i].transform.position;
-				var sqrMag = toPlayer.sqrMagnitude;
 				// distanceToWin is a squared distance: 9 means within 3 units.
-				if(sqrMag < distanceToWin)
+				if(toPlayer.sqrMagnitude < distanceToWin)
 				{
 					nearPlayers++;
 					Debug.Log("Near players: " + nearPlayers);
